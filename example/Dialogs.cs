@@ -36,7 +36,6 @@ namespace Example
             manager.dialogText = Tmp("DialogText", panel.transform, 50, -10, "", 1200, 150);
             manager.continueIndicator = Image("ContinueIndicator", panel.transform, 740, -90, 40, 40).gameObject;
             manager.audioSource = manager.gameObject.AddComponent<AudioSource>();
-            manager.typingSound = Clip("ketik", 0.05f);
             manager.playOnStart = false;
             panel.gameObject.SetActive(false);
             return manager;
