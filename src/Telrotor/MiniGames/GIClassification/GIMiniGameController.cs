@@ -32,6 +32,8 @@ namespace Telrotor.MiniGames.GIClassification
             InitializeGame();
             if (submitButton != null)
                 submitButton.onClick.AddListener(ValidateAnswers);
+            if (feedbackNextButton != null)
+                feedbackNextButton.onClick.AddListener(OnFeedbackNextClicked);
         }
 
         public void InitializeGame()
