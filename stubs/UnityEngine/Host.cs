@@ -124,7 +124,7 @@ namespace UnityEngine
         public static void PointerMove(Vector2 p) => s_PointerQueue.Add((p, 1));
         public static void PointerUp() => s_PointerQueue.Add((Input.mousePosition, 2));
 
-        /// <summary>One frame: pointer events, Starts, Updates, coroutines and Invokes, end of frame, destroys, mesh rebuild, scene load.</summary>
+        /// <summary>One frame: pointer events, Starts, Updates, coroutines and Invokes, end of frame, scene load, destroys, mesh rebuild.</summary>
         public static void Frame()
         {
             Time.Advance();
@@ -151,6 +151,7 @@ namespace UnityEngine
                 if (inv.owner) Call(inv.owner, inv.method);
             }
             RunCoroutines(true);
+            SceneManager.EndOfFrame();
 
             while (s_PendingDestroy.Count > 0)
             {
@@ -159,7 +160,6 @@ namespace UnityEngine
                 foreach (var o in list) DestroyNow(o);
             }
             foreach (var g in FindAll<UI.Graphic>().ToList()) g.Rebuild();
-            SceneManager.EndOfFrame();
         }
 
         static void RunCoroutines(bool endOfFrame)
