@@ -167,10 +167,9 @@ namespace Telrotor.MiniGames.MazeSpline
         public void ResetToStart()
         {
             finished = false;
-            // The reset always goes to distance 0, not to startDistance.
-            dist = 0f;
             facing = 1;
             RecalculateLength();
+            dist = Mathf.Clamp(startDistance, 0f, length);
             ApplyToCharacter();
         }
     }
