@@ -108,6 +108,7 @@ namespace Telrotor.MiniGames.FloodCleanup
                 {
                     panelPemain[i].gameObject.SetActive(ikut);
                 }
+                if (ikut && pemain[i] != null) pemain[i].StartGame();
             }
         }
 
