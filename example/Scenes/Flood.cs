@@ -41,7 +41,8 @@ namespace Example
             At(game.timerText, 1, 1);
 
             var bubble = Image("ReactionBubble", t, 280, -170, 480, 140);
-            At(bubble, 0, 1).GetComponent<UnityEngine.UI.Image>().raycastTarget = false;
+            At(bubble, 0, 1);
+            bubble.raycastTarget = false;
             game.reactionBubble = bubble.gameObject;
             game.reactionImage = Image("ReactionPortrait", bubble.transform, -180, 0, 100, 100);
             game.reactionImage.raycastTarget = false;

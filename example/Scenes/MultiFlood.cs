@@ -1,5 +1,6 @@
 // Scene "multiflood": 1–4 players play the flood clean-up side by side, then see their scores and may play again.
 using Telrotor.MiniGames.FloodCleanup;
+using UnityEngine;
 using UnityEngine.Events;
 
 namespace Example
@@ -14,7 +15,7 @@ namespace Example
             for (int i = 0; i < 4; i++)
             {
                 manager.pemain[i] = FloodGame(Stretch("Pemain" + (i + 1), canvas), 10f, 0.5f);
-                manager.panelPemain[i] = (UnityEngine.RectTransform)manager.pemain[i].transform;
+                manager.panelPemain[i] = (RectTransform)manager.pemain[i].transform;
             }
 
             var choose = Image("PilihJumlah", canvas, 0, 0, 800, 300);
