@@ -16,6 +16,7 @@ namespace Ricimi
 
 		private AudioSource m_audioSource;
 		private float m_volumeBeforeFade;
+		private bool m_fadedOut;
 		private Coroutine m_fadeRoutine;
 
 		private void Awake()
@@ -52,12 +53,18 @@ namespace Ricimi
 
 		public void FadeOut()
 		{
-			m_volumeBeforeFade = GetVolume();
+			// Faded out already, the volume it had is kept from the first fade.
+			if (!m_fadedOut)
+			{
+				m_volumeBeforeFade = GetVolume();
+				m_fadedOut = true;
+			}
 			FadeTo(0f);
 		}
 
 		public void FadeIn()
 		{
+			m_fadedOut = false;
 			FadeTo(m_volumeBeforeFade);
 		}
 

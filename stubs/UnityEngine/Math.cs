@@ -195,7 +195,6 @@ namespace UnityEngine
         public static float Abs(float v) => Math.Abs(v);
         public static int Abs(int v) => Math.Abs(v);
         public static float Sin(float v) => (float)Math.Sin(v);
-        public static float Cos(float v) => (float)Math.Cos(v);
         public static float Sqrt(float v) => (float)Math.Sqrt(v);
         public static float Atan2(float y, float x) => (float)Math.Atan2(y, x);
         public static float Lerp(float a, float b, float t) => a + (b - a) * Clamp01(t);

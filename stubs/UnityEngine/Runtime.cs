@@ -32,7 +32,6 @@ namespace UnityEngine
         public static int touchCount => 0;
         public static Touch GetTouch(int index) => throw new ArgumentException("Index out of bounds.");
         public static bool GetMouseButtonDown(int button) => button == 0 && s_PressedThisFrame;
-        public static bool GetMouseButton(int button) => button == 0 && s_Down;
 
         /// <summary>"Horizontal" and "Vertical": the keys the host holds, -1..1.</summary>
         public static float GetAxisRaw(string axisName) =>

@@ -80,7 +80,6 @@ namespace UnityEngine.SceneManagement
 
         /// <summary>Called by the host with each scene's name and builder, in build order.</summary>
         public static void Register(string name, Action build) => s_Scenes.Add((name, build));
-        public static int sceneCountInBuildSettings => s_Scenes.Count;
 
         public static Scene GetActiveScene() => s_Active < 0 ? new Scene { buildIndex = -1, name = "" } : new Scene { name = s_Scenes[s_Active].name, buildIndex = s_Active };
 

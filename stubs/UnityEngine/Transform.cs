@@ -35,7 +35,6 @@ namespace UnityEngine
         public Transform parent { get => m_Parent; set => SetParent(value); }
         public Transform root { get { var t = this; while (t.m_Parent != null) t = t.m_Parent; return t; } }
         public int childCount => m_Children.Count;
-        public Transform GetChild(int index) => m_Children[index];
 
         public void SetParent(Transform newParent) => SetParent(newParent, true);
 
