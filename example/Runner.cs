@@ -26,7 +26,13 @@ namespace Example
         public static readonly List<string> Printed = new List<string>();
 
         /// <summary>Extra words that a scene adds to an object's line in show.</summary>
-        public static readonly List<Func<GameObject, string>> Describers = new List<Func<GameObject, string>>();
+        static readonly List<Func<GameObject, string>> Describers = new List<Func<GameObject, string>>();
+
+        /// <summary>Adds a scene's describer for show once, however often the scene or its parts are built.</summary>
+        public static void AddDescriber(Func<GameObject, string> describer)
+        {
+            if (!Describers.Contains(describer)) Describers.Add(describer);
+        }
 
         /// <summary>Empties the world, registers every scene in build order and loads the named one.</summary>
         public static bool Start(string scene)

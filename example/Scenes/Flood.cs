@@ -15,7 +15,7 @@ namespace Example
         /// <summary>A flood clean-up over the whole of panel, its round lasting duration seconds; dialogScale sizes the end dialog.</summary>
         public static FloodCleanupController FloodGame(GameObject panel, float duration, float dialogScale)
         {
-            if (!Runner.Describers.Contains(DescribeFlood)) Runner.Describers.Add(DescribeFlood);
+            Runner.AddDescriber(DescribeFlood);
             var t = panel.transform;
             var game = panel.AddComponent<FloodCleanupController>();
             game.itemPool = new List<FallingItemData>

@@ -1,5 +1,4 @@
 // Scene "loading": the first scene. The loading screen with its held progress bar, then the menu.
-using System;
 using UnityEngine;
 
 namespace Example
@@ -24,12 +23,6 @@ namespace Example
             manager.loadOnStart = loadOnStart;
             manager.sceneToLoadOnStart = "MainMenu";
             return manager;
-        }
-
-        /// <summary>Adds a describer for show once, however often the scene is loaded.</summary>
-        static void Describe(Func<GameObject, string> describer)
-        {
-            if (!Runner.Describers.Contains(describer)) Runner.Describers.Add(describer);
         }
     }
 }

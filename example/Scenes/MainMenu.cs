@@ -13,12 +13,11 @@ namespace Example
         [Scene("MainMenu")]
         static void MainMenu()
         {
-            Describe(AnimatorWords);
+            Runner.AddDescriber(AnimatorWords);
             new GameObject("InitialPlayerPrefs").AddComponent<InitialPlayerPrefs>();
             var music = new GameObject("BackgroundMusic").AddComponent<BackgroundMusic>();
             var source = music.GetComponent<AudioSource>();
             source.clip = Clip("musik", 60);
-            source.loop = true;
             LoadingManager(false);
 
             var canvas = Canvas();

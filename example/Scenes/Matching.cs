@@ -36,7 +36,7 @@ namespace Example
             game.OnMatchingComplete.AddListener(() => done.SetActive(true));
 
             // The line's ends on screen, and a shaking term's tilt.
-            Runner.Describers.Add(go =>
+            Runner.AddDescriber(go =>
             {
                 if (go.GetComponent<UILineConnection>() is UILineConnection line)
                 {

@@ -39,7 +39,7 @@ namespace Example
             Image("Wall2", canvas, 350, 100, 160, 120, new Color(0.5f, 0.5f, 0.5f)).gameObject.AddComponent<MazeCollision>();
             Button("RestartButton", canvas, 800, -450, manager.RestartGame, "Ulangi");
 
-            Runner.Describers.Add(go =>
+            Runner.AddDescriber(go =>
                 go.GetComponent<MazeGameManager>() is MazeGameManager m ? $"lives={m.GetCurrentLives()}/{m.GetMaxLives()}"
                 : go.GetComponent<MazeDrawer>() is MazeDrawer d && d.isLocked ? "locked" : null);
         }

@@ -10,7 +10,7 @@ namespace Example
         [Scene("siaga")]
         static void Siaga()
         {
-            Runner.Describers.Add(go => go.GetComponent<SiagaBagItem>()?.Data is SiagaItemData d ? "item=\"" + d.itemName + "\"" : null);
+            Runner.AddDescriber(go => go.GetComponent<SiagaBagItem>()?.Data is SiagaItemData d ? "item=\"" + d.itemName + "\"" : null);
             var canvas = Canvas();
             var game = new GameObject("SiagaBag").AddComponent<SiagaBagController>();
             game.itemPool = new List<SiagaItemData>

@@ -30,7 +30,7 @@ namespace Example
         {
             var path = Ui(name, parent, 0, 0, 0, 0).AddComponent<SplineContainer>();
             foreach (var k in knots) path.Spline.Add(new BezierKnot((Vector3)k));
-            if (!Runner.Describers.Contains(DescribePath)) Runner.Describers.Add(DescribePath);
+            Runner.AddDescriber(DescribePath);
             return path;
         }
 

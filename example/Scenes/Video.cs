@@ -12,7 +12,7 @@ namespace Example
         [Scene("video")]
         static void Video()
         {
-            Describe(VideoWords);
+            Runner.AddDescriber(VideoWords);
             var player = new GameObject("VideoPlayer").AddComponent<VideoPlayerController>();
             player.videoClip = VideoClip.Create("video", 5, 30);
             player.autoPlay = true;

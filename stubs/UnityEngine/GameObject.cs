@@ -49,7 +49,7 @@ namespace UnityEngine
             if (!value)
             {
                 // Coroutines of everything that goes inactive stop.
-                foreach (var b in Host.Behaviours(this, true).OfType<MonoBehaviour>()) b.StopAllCoroutines();
+                foreach (var b in Host.ActiveBehaviours(this).OfType<MonoBehaviour>()) b.StopAllCoroutines();
                 m_ActiveSelf = false;
                 return;
             }

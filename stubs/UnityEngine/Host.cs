@@ -77,8 +77,8 @@ namespace UnityEngine
         internal static IEnumerable<T> FindAll<T>() =>
             AllObjects().Where(g => g.activeInHierarchy).SelectMany(g => g.m_Components).Where(c => !c.m_Destroyed).OfType<T>();
 
-        internal static IEnumerable<Behaviour> Behaviours(GameObject root, bool onlyActive) =>
-            Tree(root).Where(g => !onlyActive || g.activeInHierarchy).SelectMany(g => g.m_Components).OfType<Behaviour>().Where(b => !b.m_Destroyed);
+        internal static IEnumerable<Behaviour> ActiveBehaviours(GameObject root) =>
+            Tree(root).Where(g => g.activeInHierarchy).SelectMany(g => g.m_Components).OfType<Behaviour>().Where(b => !b.m_Destroyed);
 
         // ---- lifecycle ----
 
@@ -302,7 +302,8 @@ namespace UnityEngine
                 foreach (var item in list) nl.Add(CopyValue(item, v.GetType().GetGenericArguments()[0], map));
                 return nl;
             }
-            if (v is Events.UnityEventBase e) return e.CopyPersistent(map);
+            // Listeners added at run time are not part of the object's data.
+            if (v is Events.UnityEventBase) return Activator.CreateInstance(v.GetType());
             var t = v.GetType();
             if (t.IsClass && t != typeof(string) && t.IsDefined(typeof(SerializableAttribute)))
             {

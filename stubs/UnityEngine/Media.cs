@@ -89,9 +89,6 @@ namespace UnityEngine
     {
         public AudioClip clip;
         public float volume = 1f;
-        public bool loop;
-        public bool mute;
-        public bool playOnAwake = true;
         public bool isPlaying { get; private set; }
         /// <summary>Every clip started on this source, in order.</summary>
         public readonly List<AudioClip> played = new List<AudioClip>();

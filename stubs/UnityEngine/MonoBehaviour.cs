@@ -69,7 +69,7 @@ namespace UnityEngine
         {
             if (!gameObject.activeInHierarchy)
             {
-                Debug.LogError($"Coroutine couldn't be started because the the game object '{name}' is inactive!");
+                Debug.LogError($"A coroutine cannot start on the inactive object {name}.");
                 return null;
             }
             var co = new Coroutine { m_Owner = this };

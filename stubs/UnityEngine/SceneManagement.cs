@@ -1,5 +1,5 @@
 // Stand-in for the Unity engine: scenes that the host registers by name, in build order, loaded at the end of a
-// frame; AsyncOperation; and PlayerPrefs kept in memory and in a small text file.
+// frame; AsyncOperation; and PlayerPrefs (the ints the project keeps) in memory and in a small text file.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -21,32 +21,24 @@ namespace UnityEngine
 
     public static class PlayerPrefs
     {
-        static readonly Dictionary<string, object> s_Values = new Dictionary<string, object>();
+        static readonly Dictionary<string, int> s_Values = new Dictionary<string, int>();
 
         /// <summary>The file that Save writes; set by the host (a temporary file in tests).</summary>
         public static string FilePath;
 
         public static bool HasKey(string key) => s_Values.ContainsKey(key);
         public static void SetInt(string key, int value) => s_Values[key] = value;
-        public static int GetInt(string key, int defaultValue = 0) => s_Values.TryGetValue(key, out var v) && v is int i ? i : defaultValue;
-        public static void SetFloat(string key, float value) => s_Values[key] = value;
-        public static float GetFloat(string key, float defaultValue = 0f) => s_Values.TryGetValue(key, out var v) && v is float f ? f : defaultValue;
-        public static void SetString(string key, string value) => s_Values[key] = value ?? "";
-        public static string GetString(string key, string defaultValue = "") => s_Values.TryGetValue(key, out var v) && v is string s ? s : defaultValue;
-        public static void DeleteKey(string key) => s_Values.Remove(key);
+        public static int GetInt(string key, int defaultValue = 0) => s_Values.TryGetValue(key, out var v) ? v : defaultValue;
         public static void DeleteAll() => s_Values.Clear();
 
         /// <summary>Each key as key=value, for the host to print.</summary>
-        public static IEnumerable<string> Entries => s_Values.OrderBy(p => p.Key).Select(p => p.Key + "=" + Format(p.Value));
+        public static IEnumerable<string> Entries => s_Values.OrderBy(p => p.Key).Select(p => p.Key + "=" + p.Value);
 
-        static string Format(object v) => v is float f ? f.ToString("0.###", CultureInfo.InvariantCulture) + "f" : v is string s ? "\"" + s + "\"" : v.ToString();
-
-        /// <summary>Writes one line a key: type, key and value, tab separated.</summary>
+        /// <summary>Writes one line a key: key and value, tab separated.</summary>
         public static void Save()
         {
             if (string.IsNullOrEmpty(FilePath)) return;
-            File.WriteAllLines(FilePath, s_Values.Select(p =>
-                (p.Value is int ? "i" : p.Value is float ? "f" : "s") + "\t" + p.Key + "\t" + Convert.ToString(p.Value, CultureInfo.InvariantCulture)));
+            File.WriteAllLines(FilePath, s_Values.Select(p => p.Key + "\t" + p.Value.ToString(CultureInfo.InvariantCulture)));
         }
 
         /// <summary>Reads what Save wrote, if the file is there.</summary>
@@ -54,9 +46,8 @@ namespace UnityEngine
         {
             s_Values.Clear();
             if (string.IsNullOrEmpty(FilePath) || !File.Exists(FilePath)) return;
-            foreach (var parts in File.ReadAllLines(FilePath).Select(l => l.Split('\t')).Where(p => p.Length == 3))
-                s_Values[parts[1]] = parts[0] == "i" ? int.Parse(parts[2], CultureInfo.InvariantCulture)
-                    : parts[0] == "f" ? float.Parse(parts[2], CultureInfo.InvariantCulture) : (object)parts[2];
+            foreach (var parts in File.ReadAllLines(FilePath).Select(l => l.Split('\t')).Where(p => p.Length == 2))
+                s_Values[parts[0]] = int.Parse(parts[1], CultureInfo.InvariantCulture);
         }
 
         internal static void Reset() => s_Values.Clear();
@@ -87,7 +78,7 @@ namespace UnityEngine.SceneManagement
         public static void LoadScene(int sceneBuildIndex)
         {
             if (sceneBuildIndex < 0 || sceneBuildIndex >= s_Scenes.Count)
-                Debug.LogError($"Scene '{sceneBuildIndex}' couldn't be loaded because it has not been added to the build settings.");
+                Debug.LogError($"No scene {sceneBuildIndex} is registered with the host.");
             else s_Pending = sceneBuildIndex;
         }
 
@@ -98,7 +89,7 @@ namespace UnityEngine.SceneManagement
         {
             if (index < 0 || index >= s_Scenes.Count)
             {
-                Debug.LogError($"Scene '{label}' couldn't be loaded because it has not been added to the build settings or the AssetBundle has not been loaded.");
+                Debug.LogError($"No scene {label} is registered with the host.");
                 return null;
             }
             var op = new AsyncOperation { m_Scene = index };
