@@ -74,6 +74,8 @@ public class FootprintStep : MonoBehaviour, IPointerClickHandler
     /// </summary>
     public void SetStatus(Status baru, Color warna, bool terlihat)
     {
+        // A step saved inactive has not run Awake yet, so its image and base scale are read here.
+        if (gambar == null) Awake();
         status = baru;
         if (gambar != null)
         {

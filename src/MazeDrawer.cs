@@ -41,6 +41,8 @@ public class MazeDrawer : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndDr
         if (isLocked) return;
         
         isDrawing = true;
+        // A new line cancels the delayed clean-up of the old one, which runs on this drawer.
+        StopAllCoroutines();
 
         // Clear previous line completely
         if (currentLineObj != null)

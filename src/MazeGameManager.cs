@@ -80,7 +80,7 @@ public class MazeGameManager : MonoBehaviour
             if (drawer != null)
             {
                 // Destroy line after a delay (time to show popup)
-                StartCoroutine(DestroyLineWithDelay(drawer, 1f));
+                drawer.StartCoroutine(DestroyLineWithDelay(drawer, 1f));
             }
 
             TriggerIncorrect();
@@ -99,7 +99,7 @@ public class MazeGameManager : MonoBehaviour
         // Show Lose Popup
         if (drawer != null)
         {
-            StartCoroutine(DestroyLineWithDelay(drawer, 0.2f)); // Small visual delay
+            drawer.StartCoroutine(DestroyLineWithDelay(drawer, 0.2f)); // Small visual delay
         }
 
         // Wall hits show the lose popup and fire OnIncorrect but take no life and never set game

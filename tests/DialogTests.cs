@@ -51,6 +51,16 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void AutoAdvanceAfterATapDoesNotSkipTheQuestionPause()
+        {
+            Load("dialog");
+            Get<DialogManager>("DialogManager").autoAdvance = true;
+            Run("wait 1"); Run("click DialogPanel"); Run("wait 2");
+            Assert.Contains("\"Kamu suka apa?\"", Line("DialogText"));
+            Assert.NotNull(Line("PanelJeda"));
+        }
+
+        [Fact]
         public void ADialogWithoutLinesIsRefusedAndTheRunningOneGoesOn()
         {
             Load("dialog");

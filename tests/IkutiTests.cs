@@ -40,6 +40,7 @@ namespace Game.Tests
             Assert.Contains("[sound] langkah", Run("click Jejak1"));
             Assert.Contains(Done, Line("Jejak1"));
             Assert.Contains(Lit, Line("Jejak2"));
+            Assert.True(Get<FootprintStep>("Jejak2").transform.localScale.x > 0.8f);
             Assert.Null(Line("DialogPanel"));
             Run("click Jejak2");
             Assert.Contains("\"H\"", Line("DialogText"));

@@ -50,6 +50,20 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void ALineDrawnAgainRightAfterAWrongGoalStays()
+        {
+            Load("maze");
+            Run("drag StartA GoalB");
+            Run("wait 0.5");
+            Run("press StartA");
+            Run("move StartA+40,0");
+            Run("wait 0.7");
+            Run("move StartA+80,0");
+            Assert.NotNull(Line("MazeLine(Clone)"));
+            Assert.Equal(1, Segments());
+        }
+
+        [Fact]
         public void AWallRemovesTheLineWithTheLosePopupAndRestartClearsLockedLines()
         {
             Load("maze");

@@ -1,6 +1,7 @@
 using Example;
 using Ricimi;
 using Telrotor.Utilities;
+using UnityEngine.Video;
 using Xunit;
 
 namespace Game.Tests
@@ -33,6 +34,18 @@ namespace Game.Tests
             Assert.Contains("time=0.00/5 paused", Line("VideoPlayer"));
             Assert.Contains("Preparing URL: https://example.com/a.mp4", Run("call VideoPlayer LoadUrl https://example.com/a.mp4"));
             Assert.Contains("Ready: https://example.com/a.mp4  Duration: 0.0s", Run("wait 0.02"));
+        }
+
+        [Fact]
+        public void PlayPressedWhileAClipPreparesStartsItOnceReady()
+        {
+            Load("video");
+            var player = Get<VideoPlayerController>("VideoPlayer");
+            player.autoPlay = false;
+            player.LoadClip(VideoClip.Create("b", 5, 30));
+            player.Play();
+            Run("wait 0.5");
+            Assert.Contains("video=b time=0.4", Line("VideoPlayer"));
         }
 
         [Fact]

@@ -15,7 +15,10 @@ namespace Example
             tanah.manager = game;
             game.jejak = new FootprintStep[5];
             for (int i = 0; i < 5; i++)
+            {
                 game.jejak[i] = Image("Jejak" + (i + 1), canvas, -700 + i * 300, i % 2 == 0 ? 0 : 120, 120, 120).gameObject.AddComponent<FootprintStep>();
+                game.jejak[i].gameObject.SetActive(i == 0); // the steps still to come are saved hidden
+            }
             game.tempatAman = Image("TempatAman", canvas, 760, 330, 240, 200, new Color(0.9f, 0.6f, 0.2f)).gameObject;
             Button("Ulangi", canvas, -820, 470, game.UlangiDariAwal, "Ulangi");
             game.dialogManager = DialogPanel(canvas);

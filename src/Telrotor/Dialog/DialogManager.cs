@@ -82,6 +82,7 @@ namespace Telrotor.Dialog
         /// </summary>
         private bool sedangJeda = false;
         private Coroutine typingRoutine;
+        private Coroutine autoAdvanceRoutine;
         private DialogData activeDialog;
 
         void Start()
@@ -186,8 +187,10 @@ namespace Telrotor.Dialog
 
             ShowContinueIndicator(false);
 
-            // Only one typing coroutine may write maxVisibleCharacters at a time.
+            // Only one typing coroutine may write maxVisibleCharacters at a time, and a pending
+            // auto-advance of the previous line must not move this one on.
             if (typingRoutine != null) StopCoroutine(typingRoutine);
+            if (autoAdvanceRoutine != null) StopCoroutine(autoAdvanceRoutine);
             typingRoutine = StartCoroutine(TypeLine(line));
         }
 
@@ -289,7 +292,7 @@ namespace Telrotor.Dialog
 
             if (autoAdvance)
             {
-                StartCoroutine(AutoAdvanceRoutine());
+                autoAdvanceRoutine = StartCoroutine(AutoAdvanceRoutine());
             }
         }
 

@@ -62,6 +62,7 @@ namespace Telrotor.Utilities
         private VideoPlayer  _vp;
         private bool         _isReady;
         private Coroutine    _progressRoutine;
+        private bool         _playRequested;
 
         // ── Unity lifecycle ───────────────────────────────────────────────────
         private void Awake()
@@ -124,10 +125,11 @@ namespace Telrotor.Utilities
         public void Play()
         {
             if (_vp == null) return;
-            // Play during loading only restarts preparation; playback begins later only if
-            // autoPlay is set when OnPrepareCompleted runs.
+            // Play during loading restarts preparation and is remembered, so OnPrepareCompleted
+            // begins playback once the source is ready.
             if (!_isReady)
             {
+                _playRequested = true;
                 // not ready yet — prepare the current source again
                 if (!string.IsNullOrEmpty(videoUrl))
                     PrepareUrl(videoUrl);
@@ -135,6 +137,7 @@ namespace Telrotor.Utilities
                     PrepareClip(videoClip);
                 return;
             }
+            _playRequested = false;
             _vp.Play();
             OnVideoStarted?.Invoke();
             StartProgressTracking();
@@ -160,6 +163,7 @@ namespace Telrotor.Utilities
         public void Stop()
         {
             if (_vp == null) return;
+            _playRequested = false;
             _vp.Stop();
             OnVideoStopped?.Invoke();
             StopProgressTracking();
@@ -169,11 +173,11 @@ namespace Telrotor.Utilities
         /// <summary>Seek to a normalized position (0 = start, 1 = end).</summary>
         public void SeekNormalized(float normalizedTime)
         {
-            // frameCount 0 means there is nothing to seek. Flooring means 1.0 on a 300-frame clip
-            // gives frame 300, the count itself.
+            // frameCount 0 means there is nothing to seek. 1.0 on a 300-frame clip gives frame 299,
+            // the last one.
             if (!_isReady || _vp.frameCount == 0) return;
             normalizedTime = Mathf.Clamp01(normalizedTime);
-            _vp.frame = (long)(normalizedTime * _vp.frameCount);
+            _vp.frame = System.Math.Min((long)(normalizedTime * _vp.frameCount), (long)_vp.frameCount - 1);
         }
 
         /// <summary>Seek to a specific time in seconds.</summary>
@@ -233,8 +237,8 @@ namespace Telrotor.Utilities
                          : vp.clip?.name;
             Debug.Log($"[VideoPlayerController] Ready: {label}  Duration: {vp.length:F1}s");
             // The autoPlay check runs on every prepare, including after LoadUrl or LoadClip, so
-            // new sources also start by themselves.
-            if (autoPlay) Play();
+            // new sources also start by themselves; a Play pressed while preparing starts it too.
+            if (autoPlay || _playRequested) Play();
         }
 
         private void OnLoopPointReached(VideoPlayer vp)

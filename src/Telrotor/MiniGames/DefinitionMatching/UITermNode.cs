@@ -132,13 +132,13 @@ namespace Telrotor.MiniGames.DefinitionMatching
             while (elapsed < duration)
             {
                 float currentZ = Mathf.Sin(elapsed * 40f) * magnitude;
-                // Rotation swings about ±5 degrees at 40 rad/s over 0.3 s, then resets to zero
-                // instead of to the original angle.
-                transform.localEulerAngles = new Vector3(0f, 0f, currentZ);
+                // Rotation swings about ±5 degrees around the original angle at 40 rad/s over
+                // 0.3 s, then returns to that angle.
+                transform.localEulerAngles = new Vector3(0f, 0f, originalRotationZ + currentZ);
                 elapsed += Time.deltaTime;
                 yield return null;
             }
-            transform.localEulerAngles = Vector3.zero;
+            transform.localEulerAngles = new Vector3(0f, 0f, originalRotationZ);
         }
     }
 }

@@ -195,8 +195,10 @@ namespace Telrotor.MiniGames.MazeSpline
 
             if (flipByDirection)
             {
+                // facing is along the segment; the sprite follows the on-screen horizontal direction.
+                float arahX = WorldTangent(curSeg, t).x * facing;
                 Vector3 s = character.localScale;
-                s.x = Mathf.Abs(s.x) * (facing >= 0 ? 1f : -1f);
+                if (Mathf.Abs(arahX) > 0.01f) s.x = Mathf.Abs(s.x) * (arahX > 0f ? 1f : -1f);
                 character.localScale = s;
             }
         }
