@@ -182,12 +182,12 @@ namespace Telrotor.MiniGames.DefinitionMatching
 
         private void ShuffleList<T>(List<T> list)
         {
-            int lastIndex = list.Count;
-            for (int i = 0; i < lastIndex; i++)
+            int count = list.Count;
+            for (int i = 0; i < count; i++)
             {
                 // Fisher–Yates swap: Random.Range with ints excludes its upper bound, so
                 // randomIndex runs from i to Count-1.
-                int randomIndex = i + Random.Range(0, lastIndex - i);
+                int randomIndex = i + Random.Range(0, count - i);
                 T temp = list[randomIndex];
                 list[randomIndex] = list[i];
                 list[i] = temp;
