@@ -54,7 +54,7 @@ namespace Telrotor.Utilities
         /// prepared.
         /// </summary>
         public float Progress  => (_vp != null && _vp.frameCount > 0)
-                                  ? (float)_vp.frame / (float)_vp.frameCount : 0f;
+                                  ? (float)_vp.frame / _vp.frameCount : 0f;
         public double CurrentTime => _vp != null ? _vp.time : 0;
         public double Duration    => (_vp != null && _isReady) ? _vp.length : 0;
 
