@@ -39,11 +39,6 @@ namespace Telrotor.MiniGames.DefinitionMatching
             activeLine.SetColorState(0);
             activeLine.gameObject.SetActive(true);
 
-            Vector2 localStart = controller.GetLocalPointInLineContainer(
-                connectionAnchor.position,
-                eventData.pressEventCamera
-            );
-
             // Draws the line straight away so it shows before the first drag event.
             UpdateLineEnd(eventData.position, eventData.pressEventCamera);
         }
